@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class OpenExitMenu : MonoBehaviour
+{
+    public GameObject ExitMenu;
+
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+    }
+}
