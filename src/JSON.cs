@@ -100,7 +100,7 @@
                 else if (c == "]"[0] || c == "}"[0])
                 {
                     // flush current buffer
-                    if (STARTED || activeText != null)
+                    if (STARTED || activeText != string.Empty)
                     {
                         if (isInArray)
                         {
@@ -142,7 +142,7 @@
                 else if (c == ","[0])
                 {
                     // flush current
-                    if (STARTED || activeText != null)
+                    if (STARTED || activeText != string.Empty)
                     {
                         if (isInArray)
                         {
@@ -172,7 +172,7 @@
             }
 
             // Flush the last value, which has no trailing ',' because the outer '}' is never read.
-            if (STARTED || activeText != null)
+            if (STARTED || activeText != string.Empty)
             {
                 if (isInArray)
                 {

@@ -67,8 +67,8 @@ public class MenuManager : MonoSingleton<MenuManager> {
 	}
 	
 	/// <summary>
-	/// Skips a repeat of the top menu; an open dialogue is only closed, so the caller must request
-	/// the menu again to switch.
+	/// Skips a repeat of the top menu; an open dialogue (such as the parental gate) is closed first,
+	/// and the menu changes once WaitAndExit has cleared it.
 	/// </summary>
 	private IEnumerator ChangeMenuFade(GameObject menuObject) {
 		if (menus.Count > 0 && menus.Peek() == menuObject) {
@@ -77,7 +77,7 @@ public class MenuManager : MonoSingleton<MenuManager> {
 		
 		if (currentDialogue != null) {
 			ExitDialogue(true);
-			yield break;
+			yield return new WaitForSeconds(0.5f);
 		}
 		
 		if (menus.Count > 0) {

@@ -26,6 +26,8 @@ public class OnlineSettings : MonoSingleton<OnlineSettings> {
 	public Bindable<bool> Offer = new Bindable<bool>();
 
 	public float CheckSettingsInterval = 10;
+	public string SettingsUrl = "http://settings.example/fish/settings.json";
+	public string ConnectionCheckUrl = "http://google.com";
 
 	/// <summary>
 	/// Each member's integer value indexes PrefKeys, so the two lists must stay in the same order.
@@ -224,7 +226,7 @@ public class OnlineSettings : MonoSingleton<OnlineSettings> {
 	/// </summary>
 	IEnumerator CheckStatusOnce() {
 		#region Json Get
-		string url = "http://settings.example/fish/settings.json";
+		string url = SettingsUrl;
 
 		WWW www = new WWW(url);
 		yield return www;
@@ -239,7 +241,7 @@ public class OnlineSettings : MonoSingleton<OnlineSettings> {
 		#endregion
 
 		#region Internet Check
-		url = "http://google.com";
+		url = ConnectionCheckUrl;
 
 		www = new WWW(url);
 		yield return www;

@@ -15,3 +15,39 @@ public static class VibrationActivity
     /// </summary>
     public static AndroidJavaObject activityObj = unityActivityClass.GetStatic<AndroidJavaObject>("currentActivity");
 }
+
+public static class Vibration
+{
+    private static AndroidJavaObject vibrator;
+
+    /// <summary>
+    /// The current activity's vibrator service, asked for once, on first use.
+    /// </summary>
+    private static AndroidJavaObject Vibrator
+    {
+        get
+        {
+            if (vibrator == null)
+            {
+                vibrator = VibrationActivity.activityObj.Call<AndroidJavaObject>("getSystemService", "vibrator");
+            }
+            return vibrator;
+        }
+    }
+
+    /// <summary>
+    /// Only an Android player has the Java classes, so other platforms report no vibrator.
+    /// </summary>
+    public static bool HasVibrator()
+    {
+        return Application.platform == RuntimePlatform.Android && Vibrator.Call<bool>("hasVibrator");
+    }
+
+    public static void Vibrate(long milliseconds)
+    {
+        if (Application.platform == RuntimePlatform.Android)
+        {
+            Vibrator.Call("vibrate", milliseconds);
+        }
+    }
+}

@@ -2,7 +2,7 @@ using Galroza.Utils;
 
 namespace Galroza.Utils
 {
-    public class TimeUtils
+    public static class TimeUtils
     {
         public const int SecondsPerMinute = 60;
         public const int MinutesPerHour = 60;
@@ -19,7 +19,7 @@ namespace Galroza.Utils
             return new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc).AddMilliseconds(unixTime);
         }
 
-        public static System.DateTime FromUnixTime(ulong unixTime)
+        public static System.DateTime FromUnixTime(this ulong unixTime)
         {
             return new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc).AddMilliseconds(unixTime);
         }

@@ -1,0 +1,21 @@
+// Stand-in for the AppLovin plugin: an interstitial is printed, and the listener object is told,
+// by SendMessage to onAppLovinEventReceived, that it was displayed and then hidden.
+using UnityEngine;
+
+public static class AppLovin
+{
+	private static string listenerName;
+
+	public static void InitializeSdk() { Engine.Print("AppLovin: SDK initialized"); }
+
+	public static void SetUnityAdListener(string gameObjectName) { listenerName = gameObjectName; }
+
+	public static void ShowInterstitial()
+	{
+		Engine.Print("AppLovin: interstitial shown");
+		GameObject listener = GameObject.Find(listenerName);
+		if (listener == null) return;
+		listener.SendMessage("onAppLovinEventReceived", "DISPLAYEDINTER");
+		listener.SendMessage("onAppLovinEventReceived", "HIDDENINTER");
+	}
+}

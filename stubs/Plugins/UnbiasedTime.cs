@@ -1,0 +1,9 @@
+// Stand-in for the UnbiasedTime plugin (a clock the user cannot move): the machine's clock.
+using System;
+
+public class UnbiasedTime
+{
+	public static readonly UnbiasedTime Instance = new UnbiasedTime();
+
+	public DateTime Now() { return DateTime.Now; }
+}
