@@ -188,6 +188,9 @@ public class AquariumScene
 		lockedAction.Action = ParentalGateAction.ActionType.ShowDialogue;
 		lockedAction.ActionObject = LockedMenu;
 		var fishSelect = Selection<FishItemSelect>(FishMenu, fishes, ItemSelectHelper.ItemType.Fish, true, 3, lockedAction, true);
+		var moreToUnlock = Obj("More To Unlock", Root).AddComponent<LogicalNot>();
+		moreToUnlock.Input = new BindReference { Target = FishMenu.GetComponentInChildren<SelectItemCreator>(true), MemberName = "MaxUnlocked" };
+		Bind(Label(FishMenu, "Daily Hint", "A new fish every day").gameObject, "SetActive", moreToUnlock, "Output", FishMenu);
 		fishSelect.OnUnlockableSelect.AddListener(() => menus.ShowDialogue(DailyReward));
 		selectors.FishSelector = fishSelect;
 		selectors.ParticleSelector = Selection<ParticleItemSelect>(particleMenu, particles, ItemSelectHelper.ItemType.Particles, false, 2, lockedAction, false);
@@ -275,10 +278,10 @@ public class AquariumScene
 		{
 			foreach (Transform fish in options.fishPooler.FishCountainer.transform) text.AppendLine("  fish " + fish.name.Replace("(Clone)", "") + " at " + fish.position);
 			var systems = options.particlePooler.poolContainer.GetComponentsInChildren<ParticleSystem>();
-			text.AppendLine("  particles emitted: " + systems.Sum(p => p.particleCount) + (systems.Any(p => p.particleCount > 0) ? " last at " + systems.First(p => p.particleCount > 0).lastPosition : ""));
+			text.AppendLine("  particles emitted: " + systems.Sum(p => p.particleCount) + (systems.Any(p => p.particleCount > 0) ? " last at " + systems.First(p => p.particleCount > 0).lastPosition : "") + ", sounds played: " + systems.Sum(p => p.GetComponent<AudioSource>().played.Count));
 		}
 		var scene = MonoSingleton<SceneSettings>.Instance.scenes.First(s => s.activeSelf);
-		text.AppendLine("Background " + options.backgroundMaterial.GetComponent<Renderer>().material.color + ", sand " + options.sandMaterial.GetComponent<Renderer>().material.color + ", fog " + RenderSettings.fogColor);
+		text.AppendLine("Background " + options.backgroundMaterial.GetComponent<Renderer>().material.color + " stretched to " + options.backgroundMaterial.transform.localScale + (Camera.main.fogWhenRendered ? " with fog" : "") + ", sand " + options.sandMaterial.GetComponent<Renderer>().material.color + ", fog " + RenderSettings.fogColor);
 		text.AppendLine("Scene " + scene.name + (scene.GetComponent<SceneId>().Classic.activeSelf ? " (classic)" : "") + ", view turned " + View.transform.eulerAngles + ", screen turned " + Canvas.transform.eulerAngles);
 		return text.ToString();
 	}

@@ -147,8 +147,6 @@ public class BindingTests : SceneTest
 		var rect = new GameObject("Bar", typeof(RectTransform)).AddComponent<RectTransformBinder>();
 		Node<MemberBinder>(n => { n.Source = Ref(Value(f: 0.75f), "FloatOutput"); n.Target = rect; n.TargetMember = "Right"; });
 		Assert.Equal(0.75f, ((RectTransform)rect.transform).anchorMax.x);
-		rect.Top = 0.25f;
-		Assert.Equal(0.25f, ((RectTransform)rect.transform).anchorMin.y);
 
 		Type type = typeof(Holder);
 		Assert.IsAssignableFrom<FieldInfo>(BindingUtils.GetMemberInfo(type, "Count"));

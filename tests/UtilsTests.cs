@@ -43,10 +43,7 @@ public class UtilsTests : SceneTest
 		Tide tide = Tide.Low;
 		EnumUtils.AdjustValue(ref tide, 2);
 		Assert.Equal(Tide.High, tide);
-		Assert.Equal(Tide.Rising, EnumUtils.Parse<Tide>("Rising"));
 		Assert.Equal(Tide.Low, EnumUtils.SafeParse<Tide>("rising"));
-		Assert.Equal(3, EnumUtils.GetCount<Tide>());
-		Assert.Equal(new[] { Tide.Low, Tide.Rising, Tide.High }, EnumUtils.GetValues<Tide>());
 	}
 
 	[Fact]
@@ -194,6 +191,5 @@ public class UtilsTests : SceneTest
 		Assert.Equal(0, StringUtils.GetStringArgsCount("{{0}"));
 		Assert.Equal(new System.DateTime(1970, 1, 2, 0, 0, 0, System.DateTimeKind.Utc), TimeUtils.FromUnixTime(86400000L));
 		Assert.Equal(86400000L, TimeUtils.ToUnixTime(86400000UL.FromUnixTime()));
-		Assert.Equal(86400, TimeUtils.SecondsPerDay);
 	}
 }

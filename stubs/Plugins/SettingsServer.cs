@@ -1,6 +1,7 @@
 // Stand-in for the game's settings server: a small HTTP server on 127.0.0.1 that serves a
 // settings JSON file, read afresh on every request so that an edit shows at the next poll, and
-// answers the connectivity check.
+// answers the connectivity check. While the file is missing it answers 404 to both, as if the
+// server and the connection were down.
 using System;
 using System.IO;
 using System.Net;
@@ -37,7 +38,7 @@ public sealed class SettingsServer : IDisposable
 			try { context = await listener.GetContextAsync(); }
 			catch (Exception) { return; }
 			string path = context.Request.Url.AbsolutePath;
-			string body = path == "/fish/settings.json" ? File.ReadAllText(settingsFile) : path == "/" ? "OK" : null;
+			string body = !File.Exists(settingsFile) ? null : path == "/fish/settings.json" ? File.ReadAllText(settingsFile) : path == "/" ? "OK" : null;
 			context.Response.StatusCode = body == null ? 404 : 200;
 			byte[] bytes = Encoding.UTF8.GetBytes(body ?? "Not Found");
 			context.Response.OutputStream.Write(bytes, 0, bytes.Length);

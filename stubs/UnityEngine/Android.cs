@@ -10,38 +10,34 @@ namespace UnityEngine
 		private static readonly Dictionary<string, object> device = new Dictionary<string, object> { { "hasVibrator", true } };
 		private readonly string javaName;
 
-		public AndroidJavaObject(string className, params object[] args)
-		{
-			javaName = className;
-			Engine.Print("Android: new " + className + "(" + string.Join(", ", args) + ")");
-		}
+		public AndroidJavaObject(string className, params object[] args) : this(className, "new " + className + "(" + Arguments(args) + ")") { }
 
-		private AndroidJavaObject(string javaName, bool quiet) { this.javaName = javaName; }
+		/// <summary>A Java object or class that is already there; printed is what its creation prints, if anything.</summary>
+		protected AndroidJavaObject(string javaName, string printed)
+		{
+			this.javaName = javaName;
+			if (printed != null) Engine.Print("Android: " + printed);
+		}
 
 		public void Call(string methodName, params object[] args) { Call<object>(methodName, args); }
 
-		public T Call<T>(string methodName, params object[] args)
-		{
-			Engine.Print("Android: " + javaName + "." + methodName + "(" + string.Join(", ", args.Select(a => a + "")) + ")");
-			return Answer<T>(methodName);
-		}
+		public T Call<T>(string methodName, params object[] args) { return Answer<T>(methodName, javaName + "." + methodName + "(" + Arguments(args) + ")"); }
 
-		public T GetStatic<T>(string fieldName)
-		{
-			Engine.Print("Android: " + javaName + "." + fieldName);
-			return Answer<T>(fieldName);
-		}
+		public T GetStatic<T>(string fieldName) { return Answer<T>(fieldName, javaName + "." + fieldName); }
 
-		private T Answer<T>(string name)
+		private static T Answer<T>(string name, string call)
 		{
+			Engine.Print("Android: " + call);
 			object answer;
 			if (device.TryGetValue(name, out answer)) return (T)answer;
-			return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(javaName + "." + name, true) : default(T);
+			return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(call, (string)null) : default(T);
 		}
+
+		private static string Arguments(object[] args) { return string.Join(", ", args.Select(a => a + "")); }
 	}
 
 	public class AndroidJavaClass : AndroidJavaObject
 	{
-		public AndroidJavaClass(string className) : base(className) { }
+		public AndroidJavaClass(string className) : base(className, "class " + className) { }
 	}
 }
