@@ -313,7 +313,7 @@ public class AquariumScene
 			}
 			else
 			{
-				if (label != null && label.text != string.Empty) text.AppendLine("  " + label.text);
+				if (label != null && !string.IsNullOrEmpty(label.text)) text.AppendLine("  " + label.text);
 				Describe(child, text);
 			}
 		}
@@ -337,6 +337,7 @@ public class AquariumScene
 		var backdrop = Obj(name, parent, typeof(Image)).AddComponent<BackgroundSettings>();
 		backdrop.colour = colour;
 		backdrop.sandColour = sand;
+		backdrop.GetComponent<Image>().sprite = Art(name, 256);
 		backdrop.GetComponent<Image>().color = colour;
 	}
 

@@ -34,13 +34,17 @@ public static class Program
 
 			var clock = Stopwatch.StartNew();
 			double last = 0, readAt = 0;
-			while (!Application.quitRequested)
+			while (true)
 			{
 				double now = clock.Elapsed.TotalSeconds;
 				Engine.Frame((float)(now - last));
 				last = now;
 				string command;
-				if (now >= readAt && input.TryTake(out command))
+				if (Application.quitRequested)
+				{
+					break;
+				}
+				else if (now >= readAt && input.TryTake(out command))
 				{
 					Engine.Print("> " + command);
 					if (command.Trim() == "quit") break;

@@ -339,14 +339,16 @@ namespace UnityEngine
 			foreach (FieldInfo field in SerializedFields(target.GetType()))
 			{
 				Type type = field.FieldType;
-				if (field.GetValue(target) != null || depth > 6) continue;
-				object value = type == typeof(string) ? string.Empty
-					: type.IsArray ? Array.CreateInstance(type.GetElementType(), 0)
-					: type.IsClass && !type.IsAbstract && !typeof(Object).IsAssignableFrom(type) && (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) || type.IsDefined(typeof(SerializableAttribute), false)) ? Activator.CreateInstance(type, true)
-					: null;
-				if (value == null) continue;
-				field.SetValue(target, value);
-				if (!(value is string) && !(value is Array) && !(value is IList)) Deserialize(value, depth + 1);
+				object value = field.GetValue(target);
+				if (value == null)
+				{
+					value = type == typeof(string) ? string.Empty
+						: type.IsArray ? Array.CreateInstance(type.GetElementType(), 0)
+						: type.IsClass && !type.IsAbstract && !typeof(Object).IsAssignableFrom(type) && (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) || type.IsDefined(typeof(SerializableAttribute), false)) ? Activator.CreateInstance(type, true)
+						: null;
+					field.SetValue(target, value);
+				}
+				if (value != null && depth < 7 && !(value is string) && !(value is IList) && value.GetType().IsClass && value.GetType().IsDefined(typeof(SerializableAttribute), false)) Deserialize(value, depth + 1);
 			}
 		}
 

@@ -23,7 +23,7 @@ namespace Galroza.UI.Binding
 		/// </summary>
 		public IBindable GetBindable()
 		{
-			return IsSet ? BindingUtils.GetMemberValue(BindingUtils.GetMemberInfo(Target.GetType(), MemberName), Target) as IBindable : null;
+			return IsSet ? MemberValue() as IBindable : null;
 		}
 
 		/// <summary>
@@ -45,7 +45,7 @@ namespace Galroza.UI.Binding
 			{
 				return null;
 			}
-			object value = BindingUtils.GetMemberValue(BindingUtils.GetMemberInfo(Target.GetType(), MemberName), Target);
+			object value = MemberValue();
 			IBindable bindable = value as IBindable;
 			if (bindable != null)
 			{
@@ -60,6 +60,11 @@ namespace Galroza.UI.Binding
 				return value.ToString();
 			}
 			return value is IConvertible && typeof(IConvertible).IsAssignableFrom(type) ? Convert.ChangeType(value, type) : null;
+		}
+
+		private object MemberValue()
+		{
+			return BindingUtils.GetMemberValue(BindingUtils.GetMemberInfo(Target.GetType(), MemberName), Target);
 		}
 	}
 }
