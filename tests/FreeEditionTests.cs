@@ -74,11 +74,11 @@ public class FreeEditionTests : SceneTest
 		Settings.UnlockFish();
 		Settings.UnlockFish();
 		Assert.InRange(DateTime.Parse(PlayerPrefs.GetString("unlockTime")), DateTime.Now.AddHours(6).AddSeconds(-5), DateTime.Now.AddHours(6));
-		PlayerPrefs.SetString("unlockTime", DateTime.Now.AddSeconds(2).ToString());
+		PlayerPrefs.SetString("unlockTime", DateTime.Now.AddSeconds(5).ToString());
 		Launch();
 		Tap("Fish");
 		Assert.True(Settings.IsGameUnlocked() && Kinds("Fish Grid", 6).All(k => k == "free"));
-		System.Threading.Thread.Sleep(2100);
+		System.Threading.Thread.Sleep(DateTime.Parse(PlayerPrefs.GetString("unlockTime")).AddMilliseconds(100) - DateTime.Now);
 		Run(1.5f);
 		Assert.False(Settings.IsGameUnlocked());
 		Assert.Equal("locked", Kinds("Fish Grid", 6)[5]);
