@@ -109,7 +109,7 @@ public class AquariumScene
 		options.sandMaterial = sand;
 		options.defaultBackground = backgrounds.transform.GetChild(0).GetComponent<BackgroundSettings>();
 		var numbers = Obj("Numbers", templates);
-		foreach (int number in new[] { 5, 10, 20 })
+		foreach (int number in new[] { 10, 5, 20 })
 		{
 			var item = Obj(number + " Fish", numbers, typeof(Text));
 			item.AddComponent<NumberOfFishSettings>().NumberOfFish = number;
@@ -280,9 +280,9 @@ public class AquariumScene
 			var systems = options.particlePooler.poolContainer.GetComponentsInChildren<ParticleSystem>();
 			text.AppendLine("  particles emitted: " + systems.Sum(p => p.particleCount) + (systems.Any(p => p.particleCount > 0) ? " last at " + systems.First(p => p.particleCount > 0).lastPosition : "") + ", sounds played: " + systems.Sum(p => p.GetComponent<AudioSource>().played.Count));
 		}
-		var scene = MonoSingleton<SceneSettings>.Instance.scenes.First(s => s.activeSelf);
+		var scene = MonoSingleton<SceneSettings>.Instance.scenes.FirstOrDefault(s => s.activeSelf);
 		text.AppendLine("Background " + options.backgroundMaterial.GetComponent<Renderer>().material.color + " stretched to " + options.backgroundMaterial.transform.localScale + (Camera.main.fogWhenRendered ? " with fog" : "") + ", sand " + options.sandMaterial.GetComponent<Renderer>().material.color + ", fog " + RenderSettings.fogColor);
-		text.AppendLine("Scene " + scene.name + (scene.GetComponent<SceneId>().Classic.activeSelf ? " (classic)" : "") + ", view turned " + View.transform.eulerAngles + ", screen turned " + Canvas.transform.eulerAngles);
+		text.AppendLine("Scene " + (scene == null ? "not loaded" : scene.name + (scene.GetComponent<SceneId>().Classic.activeSelf ? " (classic)" : "")) + ", view turned " + View.transform.eulerAngles + ", screen turned " + Canvas.transform.eulerAngles);
 		return text.ToString();
 	}
 

@@ -11,6 +11,8 @@ public class AppTests : SceneTest
 	[Fact]
 	public void StartFadesTheSplashIntoTheMainMenuAndCountsTheLaunch()
 	{
+		Engine.Reset(Folder);
+		Assert.StartsWith("[Splash]", AquariumScene.Build("file:///dev/null", "file:///dev/null").Show());
 		Launch();
 		Run(1f);
 		Assert.Empty(Scene.Canvas.GetComponentsInChildren<SplashScreenFade>(true));
@@ -148,6 +150,7 @@ public class AppTests : SceneTest
 	{
 		Launch();
 		Tap("Number of Fish");
+		Assert.Equal(10, Get<FishPooler>().NumberOfFish);
 		Tap("NumberFish Grid/2");
 		Assert.Equal(20, Get<FishPooler>().NumberOfFish);
 	}

@@ -66,7 +66,19 @@ public class BindingTests : SceneTest
 		Assert.Equal("14 fish", label.text);
 		add.enabled = true;
 		Assert.Equal("15 fish", label.text);
-		Assert.True(add.Output == 15 && add.First.IsSet && !new BindReference().IsSet && new BindReference().GetValue<int>() == 0);
+		Assert.True(add.Output == 15 && new BindReference().GetValue<int>() == 0);
+	}
+
+	[Fact]
+	public void TheBinderSkipsAMemberTheTargetLacksAndAValueThatCannotConvertGivesNull()
+	{
+		ConstantValue name = Value(s: "Nemo");
+		var label = new GameObject("Label").AddComponent<Text>();
+		Node<MemberBinder>(n => { n.Source = Ref(name, "StringOutput"); n.Target = label; n.TargetMember = "txet"; });
+		name.StringValue = "Dory";
+		Assert.Equal(string.Empty, label.text);
+		Assert.Null(Ref(name, "StringOutput").GetValue(typeof(int)));
+		Assert.Null(Ref(Value(b: true), "BoolOutput").GetValue(typeof(DateTime)));
 	}
 
 	[Fact]

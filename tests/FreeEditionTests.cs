@@ -62,6 +62,7 @@ public class FreeEditionTests : SceneTest
 		Assert.Equal("Watch a video to unlock everything for 3 hours", GameObject.Find("Watch Video/Text").GetComponent<UnityEngine.UI.Text>().text);
 		Tap("Watch Video", 1.5f);
 		Assert.True(Printed("Advertisement.Show: rewardedVideo -> Finished") && !Scene.LockedMenu.activeSelf);
+		Assert.InRange(Line("Watch Video Ad / Start"), 0, Line("Watch Video Ad / Completed"));
 		Assert.Equal(new[] { "free", "free", "free", "free", "free", "free" }, Kinds("Fish Grid", 6));
 		Assert.Equal("Unlocked until " + PlayerPrefs.GetString("unlockTime"), Settings.UnlockUntilTime.Value);
 		Assert.InRange(DateTime.Parse(PlayerPrefs.GetString("unlockTime")), DateTime.Now.AddHours(3).AddSeconds(-5), DateTime.Now.AddHours(3));
@@ -170,7 +171,8 @@ public class FreeEditionTests : SceneTest
 		Assert.False(Printed("Advertisement.Show"));
 		Launch();
 		Tap("Play", 1f);
-		Assert.True(Printed("Advertisement.Show: video -> Finished") && Printed("startLock()"));
+		Assert.True(Printed("Advertisement.Show: video -> Finished"));
+		Assert.InRange(Line("Watch Interstitial / Start Interstitial"), 0, Line("startLock()"));
 	}
 
 	[Fact]
@@ -186,7 +188,9 @@ public class FreeEditionTests : SceneTest
 		online.InternetConnection.Value = true;
 		online.PriorityApplovin.Value = true;
 		ads.ShowAd();
-		Assert.True(Printed("AppLovin: interstitial shown") && Printed("event Watch Interstitial AppLovin / Show Success"));
+		Run(0.1f);
+		Assert.True(Printed("AppLovin: interstitial shown"));
+		Assert.InRange(Line("Watch Interstitial AppLovin / Start Interstitial"), 0, Line("Watch Interstitial AppLovin / Show Success"));
 		ads.ShowAd();
 		Assert.Equal(1, Count("AppLovin: interstitial shown"));
 		ads.MinSecondsBetweenShowingAd = 1;

@@ -85,6 +85,12 @@ public abstract class SceneTest : IDisposable
 		lock (Engine.Output) return Engine.Output.Any(line => line.Contains(text));
 	}
 
+	/// <summary>Where the first line holding text was printed (-1 if none).</summary>
+	protected static int Line(string text)
+	{
+		lock (Engine.Output) return Engine.Output.FindIndex(line => line.Contains(text));
+	}
+
 	protected static int Count(string text)
 	{
 		lock (Engine.Output) return Engine.Output.Count(line => line.Contains(text));

@@ -1,6 +1,6 @@
 // Stand-in for the Unity Ads plugin (UnityEngine.Advertisements): placements are ready once
-// initialized, and Show prints the placement and answers Finished (the video was watched),
-// unless a test set another result or made the placements not ready.
+// initialized, and Show prints the placement and answers Finished (the video was watched) on the
+// next frame, after the ad, unless a test set another result or made the placements not ready.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -41,8 +41,9 @@ namespace UnityEngine.Advertisements
 
 		public static void Show(string placementId, ShowOptions options)
 		{
-			Engine.Print("Advertisement.Show: " + placementId + " -> " + result);
-			if (options != null && options.resultCallback != null) options.resultCallback(result);
+			ShowResult answer = result;
+			Engine.Print("Advertisement.Show: " + placementId + " -> " + answer);
+			if (options != null && options.resultCallback != null) Engine.NextFrame(() => options.resultCallback(answer));
 		}
 	}
 }

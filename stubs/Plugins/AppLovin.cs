@@ -1,5 +1,6 @@
 // Stand-in for the AppLovin plugin: an interstitial is printed, and the listener object is told,
-// by SendMessage to onAppLovinEventReceived, that it was displayed and then hidden.
+// by SendMessage to onAppLovinEventReceived, that it was displayed (on the next frame) and then
+// hidden (on the frame after).
 using UnityEngine;
 
 public static class AppLovin
@@ -13,9 +14,12 @@ public static class AppLovin
 	public static void ShowInterstitial()
 	{
 		Engine.Print("AppLovin: interstitial shown");
-		GameObject listener = GameObject.Find(listenerName);
-		if (listener == null) return;
-		listener.SendMessage("onAppLovinEventReceived", "DISPLAYEDINTER");
-		listener.SendMessage("onAppLovinEventReceived", "HIDDENINTER");
+		Engine.NextFrame(() =>
+		{
+			GameObject listener = GameObject.Find(listenerName);
+			if (listener == null) return;
+			listener.SendMessage("onAppLovinEventReceived", "DISPLAYEDINTER");
+			Engine.NextFrame(() => listener.SendMessage("onAppLovinEventReceived", "HIDDENINTER"));
+		});
 	}
 }

@@ -16,6 +16,7 @@ namespace UnityEngine
 		private static List<Component> components = new List<Component>();
 		private static List<Coroutine> coroutines = new List<Coroutine>();
 		private static List<Object> destroyQueue = new List<Object>();
+		private static List<Action> nextFrame = new List<Action>();
 		private static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
 		/// <summary>Every line printed through the stand-ins, in order.</summary>
@@ -39,6 +40,7 @@ namespace UnityEngine
 			components = new List<Component>();
 			coroutines = new List<Coroutine>();
 			destroyQueue = new List<Object>();
+			nextFrame = new List<Action>();
 			lock (Output) Output.Clear();
 			Time.Reset();
 			Input.Reset();
@@ -53,10 +55,13 @@ namespace UnityEngine
 			if (Resetting != null) Resetting();
 		}
 
-		/// <summary>Runs one frame of deltaTime seconds: Start, FixedUpdate, Update, coroutines, LateUpdate, rendering, end of frame and destruction.</summary>
+		/// <summary>Runs one frame of deltaTime seconds: the plugins' answers, Start, FixedUpdate, Update, coroutines, LateUpdate, rendering, end of frame and destruction.</summary>
 		public static void Frame(float deltaTime)
 		{
 			Time.Advance(deltaTime);
+			List<Action> due = nextFrame;
+			nextFrame = new List<Action>();
+			foreach (Action action in due) action();
 			RunStarts();
 			Broadcast("FixedUpdate");
 			Resume(typeof(WaitForFixedUpdate));
@@ -73,6 +78,9 @@ namespace UnityEngine
 			DestroyQueued();
 			Input.EndFrame();
 		}
+
+		/// <summary>For the stand-ins of the plugins: runs action at the start of the next frame, as a plugin hands back its answers after the fact.</summary>
+		public static void NextFrame(Action action) { nextFrame.Add(action); }
 
 		public static void Touch(params Vector2[] positions) { Input.Touches(positions); }
 		public static void KeyUp(KeyCode key) { Input.KeyUp(key); }

@@ -59,7 +59,18 @@ namespace Galroza.UI.Binding
 			{
 				return value.ToString();
 			}
-			return value is IConvertible && typeof(IConvertible).IsAssignableFrom(type) ? Convert.ChangeType(value, type) : null;
+			if (!(value is IConvertible) || !typeof(IConvertible).IsAssignableFrom(type))
+			{
+				return null;
+			}
+			try
+			{
+				return Convert.ChangeType(value, type);
+			}
+			catch (Exception e) when (e is FormatException || e is InvalidCastException || e is OverflowException)
+			{
+				return null;
+			}
 		}
 
 		private object MemberValue()

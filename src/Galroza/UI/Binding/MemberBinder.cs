@@ -37,7 +37,7 @@ namespace Galroza.UI.Binding
 		void Apply()
 		{
 			MemberInfo member = BindingUtils.GetMemberInfo(Target.GetType(), TargetMember);
-			BindingUtils.SetMemberValue(member, Target, Source.GetValue(BindingUtils.UnderlyingSetType(member)));
+			BindingUtils.SetMemberValue(member, Target, Source.GetValue(BindingUtils.UnderlyingSetType(member) ?? typeof(object)));
 		}
 	}
 }
