@@ -232,6 +232,7 @@ public class Ads : MonoSingleton<Ads>
             case ShowResult.Finished:
                 Debug.Log("The ad was successfully shown.");
                 canShowAd = false;
+                secondsSinceLastAd = 0f;
                 MonoSingleton<GameSettings>.Instance.UnlockFish();
                 MonoSingleton<MenuManager>.Instance.ExitDialogue(true);
                 MonoSingleton<GameSettings>.Instance.GetGoogleAnalytics().LogEvent(

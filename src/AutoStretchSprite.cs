@@ -35,14 +35,12 @@ public class AutoStretchSprite : MonoBehaviour {
 		var scale = new Vector3(1, 1, 1);
 
 		if (keepAspect){
-			var desired = new Vector2(width / height , height / width);
-
 			if(worldScreenWidth / width > worldScreenHeight / height) {
 				scale.x = worldScreenWidth / width;
-				scale.y = scale.x * desired.y;
+				scale.y = scale.x;
 			} else {
 				scale.y = worldScreenHeight / height;
-				scale.x = scale.y * desired.x;
+				scale.x = scale.y;
 			}
 		} else {
 			// Fits each axis on its own, so the sprite fills the screen exactly.

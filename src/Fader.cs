@@ -62,5 +62,6 @@ public class Fader : MonoBehaviour {
 			canvas.SetAlpha (newAlpha);
 			yield return null;
 		}
+		canvas.SetAlpha (aValue);
 	}
 }

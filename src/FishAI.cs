@@ -72,7 +72,7 @@ public class FishAI : MonoBehaviour
             case FishState.Moving:
 
                 // update transform position
-                transform.position = Vector3.MoveTowards(transform.position, moveTarget, moveSpeed);
+                transform.position = Vector3.MoveTowards(transform.position, moveTarget, moveSpeed * Time.deltaTime);
 
                 // Within 0.4 units counts as arrived, and the next frame picks a new target.
                 if (Vector3.Distance(transform.position, moveTarget) < 0.4f)

@@ -23,6 +23,7 @@ public class FishPooler : MonoSingleton<FishPooler> {
 
     public void EndFish()
     {
+        StopAllCoroutines();
         DestroyFish();
     }
 

@@ -298,11 +298,11 @@ public class GameSettings : MonoSingleton<GameSettings> {
 	public void OpenFB() {
 		GetGoogleAnalytics().LogEvent(new EventHitBuilder().SetEventCategory("Open Facebook").SetEventAction("Facebook"));
 
-		float time = Time.timeSinceLevelLoad;
+		float time = Time.realtimeSinceStartup;
 		PlayUIClick();
 
 		Application.OpenURL(AppFB);
-		if (Time.timeSinceLevelLoad - time <= 1)
+		if (Time.realtimeSinceStartup - time <= 1)
 			Application.OpenURL(WebFB);
 	}
 
@@ -379,12 +379,14 @@ public class GameSettings : MonoSingleton<GameSettings> {
 
 	public void PlayUIToggleClick() {
 		if (audioSource != null) {
+			audioSource.pitch = 1.0f;
 			audioSource.PlayOneShot(audioClick);
 		}
 	}
 
 	public void PlayUISelectClick() {
 		if (audioSource != null) {
+			audioSource.pitch = 1.0f;
 			audioSource.PlayOneShot(audioSelect);
 		}
 	}

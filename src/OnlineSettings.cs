@@ -234,7 +234,11 @@ public class OnlineSettings : MonoSingleton<OnlineSettings> {
 		// A null error means the request succeeded. On any failure, the current values and the
 		// cache stay as they are.
 		if (www.error == null) {
-			Processjson(www.text);
+			try {
+				Processjson(www.text);
+			} catch (ArgumentException e) {
+				Debug.Log("ERROR: " + e.Message);
+			}
 		} else {
 			Debug.Log("ERROR: " + www.error);
 		}

@@ -66,8 +66,8 @@ public class ParticlePlayer : MonoBehaviour {
 			float size = UnityEngine.Random.value * (maxSize-minSize) + minSize;
 			float life = UnityEngine.Random.value * (maxLife-minLife) + minLife;
 
-			Vector3 velo = new Vector3(speed * (float)Math.Cos(angle), 
-									   speed * (float)Math.Sin(angle), 
+			Vector3 velo = new Vector3(speed * (float)Math.Cos(angle * Mathf.Deg2Rad), 
+									   speed * (float)Math.Sin(angle * Mathf.Deg2Rad), 
 									   0);
 
 			ParticleSystem.EmitParams emitParams = new ParticleSystem.EmitParams();

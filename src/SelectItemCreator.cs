@@ -96,6 +96,7 @@ public class SelectItemCreator : MonoBehaviour
         unlockableItems.RemoveRange(0, noOfUnlockableItems);
 
         ZPlayerPrefs.SetInt("freeitems" + name, newTotal);
+        MaxUnlocked.Value = newTotal >= max;
     }
 
     IEnumerator SpawnItemIcons()

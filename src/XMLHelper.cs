@@ -25,8 +25,9 @@
 
         private object GetObject(string path)
         {
-            // Any value that is not a list ends the walk, even if path segments remain. In that
-            // case the prefix that was reached is logged.
+            // A node is walked into while path segments remain. Any other value that is not a list
+            // ends the walk, even if path segments remain. In that case the prefix that was reached
+            // is logged.
             string[] subNodes = path.Split('>');
             XMLNode node = this;
             XMLNodeList nodeList = null;
@@ -50,6 +51,10 @@
                         // any ArrayList.
                         nodeList = (XMLNodeList)newObject;
                         isArray = true;
+                    }
+                    else if (newObject is XMLNode && i != subNodes.Length - 1)
+                    {
+                        node = (XMLNode)newObject;
                     }
                     else
                     {

@@ -217,7 +217,7 @@ public class AppTests : SceneTest
 		var menuFish = Scene.Tank.GetComponentInChildren<FishAI>();
 		Vector3 start = menuFish.transform.position;
 		Run(0.1f);
-		Assert.NotEqual(start, menuFish.transform.position);
+		Assert.InRange(Vector3.Distance(start, menuFish.transform.position), 0.01f, menuFish.maxSpeed * 0.2f);
 	}
 
 	[Fact]
@@ -294,6 +294,10 @@ public class AppTests : SceneTest
 		Launch();
 		var background = Child(Scene.Tank, "Background");
 		Assert.Equal(10f * 16f / 9f / 10.24f, background.transform.localScale.x, 2);
+		Assert.Equal(background.transform.localScale.x, background.transform.localScale.y, 3);
+		background.GetComponent<SpriteRenderer>().sprite = Sprite.Create(new Texture2D(1024, 512), new Rect(0, 0, 1024, 512), new Vector2(0.5f, 0.5f), 100f);
+		Run(FrameTime);
+		Assert.Equal(10f / 5.12f, background.transform.localScale.y, 2);
 		Assert.Equal(background.transform.localScale.x, background.transform.localScale.y, 3);
 		Assert.True(Camera.main.fogWhenRendered && !RenderSettings.fog);
 		Assert.True(GameObject.Find("Website") != null);

@@ -58,6 +58,9 @@ public class UtilsTests : SceneTest
 		Assert.Equal(new object[] { "a", "b" }, ((ArrayList)tanks[2]).ToArray());
 		Assert.Equal("true", json["last"]);
 		Assert.Equal(3, json.Count);
+		json = JSON.ParseJSON("{\"reefs\":[],\"fish\":{\"name\":\"Dory\"}}");
+		Assert.Empty((ArrayList)json["reefs"]);
+		Assert.Equal(2, json.Count);
 
 		var tank = new XMLNode { { "name", "reef" } };
 		var fish = new XMLNodeList { new XMLNode { { "name", "Nemo" } }, new XMLNode { { "name", "Dory" } } };
@@ -65,8 +68,10 @@ public class UtilsTests : SceneTest
 		Assert.Equal("Dory", root.GetValue("fish>1>name"));
 		Assert.Same(fish, root.GetNodeList("fish"));
 		Assert.Same(tank, root.GetNode("tank"));
-		Assert.Null(root.GetValue("tank>name"));
-		Assert.True(Printed("xml path search truncated. Wanted: tank>name got: >tank"));
+		Assert.Equal("reef", root.GetValue("tank>name"));
+		Assert.Same(fish, new XMLNode { { "sea", root } }.GetNodeList("sea>fish"));
+		Assert.Equal("reef", root.GetValue("tank>name>first"));
+		Assert.True(Printed("xml path search truncated. Wanted: tank>name>first got: >tank>name"));
 	}
 
 	private class Diver
@@ -103,6 +108,11 @@ public class UtilsTests : SceneTest
 		Assert.Equal(30, diver.Machine.CallExtendedMethod<int>("Depth", out valid, null));
 		Assert.True(valid);
 		Assert.Throws<System.ArgumentException>(() => new StateMachine<int>(diver));
+		var swimmer = new Diver();
+		swimmer.Machine.SetState(Tide.Rising, false);
+		swimmer.Machine.UpdateStateChanges();
+		swimmer.Machine.UpdateStateChanges();
+		Assert.Equal(Tide.Low, swimmer.Machine.getPreviousState());
 	}
 
 	[Fact]

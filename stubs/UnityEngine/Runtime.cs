@@ -179,7 +179,12 @@ namespace UnityEngine
 	{
 		private static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
 
-		public static T FromJson<T>(string json) { return JsonSerializer.Deserialize<T>(json, options); }
+		/// <summary>Text that is not JSON throws ArgumentException, as Unity's parser does.</summary>
+		public static T FromJson<T>(string json)
+		{
+			try { return JsonSerializer.Deserialize<T>(json, options); }
+			catch (JsonException e) { throw new ArgumentException("JSON parse error: " + e.Message, e); }
+		}
 	}
 
 	public class WWW : CustomYieldInstruction

@@ -158,8 +158,8 @@ namespace Galroza.Utils
 
         public void UpdateStateChanges()
         {
-            // A transition runs on a different pending state, on a requested retrigger, or until
-            // some enter handler has run once.
+            // A transition runs on a different pending state, on a requested retrigger, or on the
+            // first call.
             if (!m_state.Equals(m_pendingState) || m_retriggerIfSame || !m_stateStarted)
             {
                 // Exit runs before m_state changes, so it still sees the old state. Enter sees the
@@ -178,10 +178,8 @@ namespace Galroza.Utils
                 if (m_stateHandlers[m_state].m_enterHandler != null)
                 {
                     m_stateHandlers[m_state].m_enterHandler.Invoke(m_stateclass, null);
-                    // Set only when an enter handler exists, so states without one re-run the
-                    // transition on every call.
-                    m_stateStarted = true;
                 }
+                m_stateStarted = true;
             }
         }
 
