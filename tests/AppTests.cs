@@ -1,4 +1,4 @@
-// Jobs 1 to 16: the app, driven from the start through the example's scene.
+// The app, driven from the start through the example's scene.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;

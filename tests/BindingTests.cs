@@ -1,4 +1,4 @@
-// Job 31: the binding. Nodes are wired before they wake, as a scene holds them.
+// The binding. Nodes are wired before they wake, as a scene holds them.
 using System;
 using System.Collections.Generic;
 using System.Reflection;

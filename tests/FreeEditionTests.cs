@@ -1,4 +1,4 @@
-// Jobs 17 to 23: the free edition, through the example's scene and the stand-ins of the services.
+// The free edition, through the example's scene and the stand-ins of the services.
 using System;
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Jobs 24 to 30: online settings, links, exit, child lock, analytics, texts and scene loading.
+// Online settings, links, exit, child lock, analytics, texts and scene loading.
 using System.IO;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Job 32: the UI events.
+// The UI events.
 using System.Reflection;
 using Galroza.UI;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Job 33: the utilities.
+// The utilities.
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
