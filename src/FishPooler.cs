@@ -102,10 +102,10 @@ public class FishPooler : MonoSingleton<FishPooler> {
     private static float GetZ(ref List<float> zs)
     {
         int random = Random.Range(0, zs.Count);
-        float stuff = zs[random];
+        float z = zs[random];
         zs.RemoveAt(random);
 
-        return stuff;
+        return z;
     }
 
     private void SpawnFish(float z, GameObject newFish)

@@ -14,13 +14,13 @@ public class GameOptions : MonoSingleton<GameOptions>
     private Color32 targetColour = Color.black;
     private Color32 targetSandColour = Color.black;
     private Renderer backgroundRenderer;
-    private Renderer islandRenderer;
+    private Renderer sandRenderer;
 
     protected override void Awake()
     {
         base.Awake();
         backgroundRenderer = backgroundMaterial.GetComponent<Renderer>();
-        islandRenderer = sandMaterial.GetComponent<Renderer>();
+        sandRenderer = sandMaterial.GetComponent<Renderer>();
         // Setting both the colour and the target to the defaults leaves Update nothing to fade at
         // startup.
         SetColour(defaultBackground.colour, defaultBackground.sandColour);
@@ -55,7 +55,7 @@ public class GameOptions : MonoSingleton<GameOptions>
     {
         // Renderer.material gives this renderer its own material copy.
         backgroundRenderer.material.color = colour;
-        islandRenderer.material.color = sandColour;
+        sandRenderer.material.color = sandColour;
         RenderSettings.fogColor = (Color)colour;
     }
 
@@ -79,7 +79,7 @@ public class GameOptions : MonoSingleton<GameOptions>
         try
         {
             Color32 lerpColour = Color32.Lerp(backgroundRenderer.material.color, targetColour, lerp);
-            Color32 lerpSandColour = Color32.Lerp(islandRenderer.material.color, targetSandColour, lerp);
+            Color32 lerpSandColour = Color32.Lerp(sandRenderer.material.color, targetSandColour, lerp);
             MonoSingleton<GameOptions>.Instance.SetColour(lerpColour, lerpSandColour);
         }
         catch

@@ -23,9 +23,9 @@ public abstract class ItemSelect : MonoBehaviour
         selectedUI = new List<GameObject>();
     }
 
-    public void SetDefault(GameObject defaultParticle)
+    public void SetDefault(GameObject item)
     {
-        defaultItem = defaultParticle;
+        defaultItem = item;
     }
 
     public void SelectDefault()
@@ -85,19 +85,19 @@ public abstract class ItemSelect : MonoBehaviour
 
     private void UpdateSelected(bool quiet)
     {
-        var updatedSelectedParticles = new List<GameObject>();
+        var updatedSelectedItems = new List<GameObject>();
         var selectedId = new List<int>();
         for (int i = 0; i < selectedUI.Count; i++)
         {
             // Button names must be integer indices into ItemContainer, or int.Parse throws.
             var id = int.Parse(selectedUI[i].name);
             selectedId.Add(id);
-            updatedSelectedParticles.Add(ItemContainer.transform.GetChild(id).gameObject);
+            updatedSelectedItems.Add(ItemContainer.transform.GetChild(id).gameObject);
         }
 
         // Settings are stored before the subclass reacts.
         MonoSingleton<GameSettings>.Instance.SetSelectedItems(selectedId, ItemSelectType, quiet);
-        OnItemChanged(updatedSelectedParticles, selectedId, quiet);
+        OnItemChanged(updatedSelectedItems, selectedId, quiet);
     }
 
     public virtual void OnItemChanged(List<GameObject> selected, List<int> selectedIds, bool quiet)

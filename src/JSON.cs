@@ -14,7 +14,7 @@
 
             char QUOTE = "\""[0];
             char TAB = "\t"[0];
-            char CARRIAGE = "\n"[0];
+            char NEWLINE = "\n"[0];
             bool ISOPEN = false;
             bool STARTED = false;
 
@@ -158,7 +158,7 @@
                     }
                 }
                 // Handle escape cases
-                else if (c == TAB || c == CARRIAGE)
+                else if (c == TAB || c == NEWLINE)
                 {
                     continue;
                 }
