@@ -117,9 +117,9 @@ public class Ads : MonoSingleton<Ads>
         bool gameUnlocked = MonoSingleton<GameSettings>.Instance.IsGameUnlocked(true);
         bool disableAdsOnWatch = MonoSingleton<OnlineSettings>.Instance.DisableAdsOnVideoWatch.Value;
         bool dontShowAdFirstTime = gameUnlocked && disableAdsOnWatch;
-        dontShowAdFirstTime |= MonoSingleton<GameSettings>.Instance.GetLaunchCount() <= (int)MonoSingleton<OnlineSettings>.Instance.DelayInterstitialsToMinAppLoads;
+        dontShowAdFirstTime |= MonoSingleton<GameSettings>.Instance.GetLaunchCount() <= MonoSingleton<OnlineSettings>.Instance.DelayInterstitialsToMinAppLoads;
 
-        if (!dontShowAdFirstTime && canShowAd && (bool) MonoSingleton<GameSettings>.Instance.EnableAds) 
+        if (!dontShowAdFirstTime && canShowAd && MonoSingleton<GameSettings>.Instance.EnableAds) 
         {
             AppLovin.ShowInterstitial();
             MonoSingleton<GameSettings>.Instance.GetGoogleAnalytics().LogEvent(
@@ -139,9 +139,9 @@ public class Ads : MonoSingleton<Ads>
         bool gameUnlocked = MonoSingleton<GameSettings>.Instance.IsGameUnlocked(true);
         bool disableAdsOnWatch = MonoSingleton<OnlineSettings>.Instance.DisableAdsOnVideoWatch.Value;
         bool dontShowAdFirstTime = gameUnlocked && disableAdsOnWatch;
-        dontShowAdFirstTime |= MonoSingleton<GameSettings>.Instance.GetLaunchCount() <= (int)MonoSingleton<OnlineSettings>.Instance.DelayInterstitialsToMinAppLoads;
+        dontShowAdFirstTime |= MonoSingleton<GameSettings>.Instance.GetLaunchCount() <= MonoSingleton<OnlineSettings>.Instance.DelayInterstitialsToMinAppLoads;
 
-        if (!dontShowAdFirstTime && canShowAd && (bool)MonoSingleton<GameSettings>.Instance.EnableAds && isVideoReady)
+        if (!dontShowAdFirstTime && canShowAd && MonoSingleton<GameSettings>.Instance.EnableAds && isVideoReady)
         {
             canShowAd = false;
             secondsSinceLastAd = 0f;
@@ -152,9 +152,9 @@ public class Ads : MonoSingleton<Ads>
                 .SetEventCategory("Watch Interstitial")
                 .SetEventAction("Start Interstitial"));
         }
-        else if (!dontShowAdFirstTime && canShowAd && (bool)MonoSingleton<GameSettings>.Instance.EnableAds && !isVideoReady)
+        else if (!dontShowAdFirstTime && canShowAd && MonoSingleton<GameSettings>.Instance.EnableAds && !isVideoReady)
         {
-            if (canShowAd && (bool)MonoSingleton<GameSettings>.Instance.EnableAds && !Advertisement.IsReady("video"))
+            if (canShowAd && MonoSingleton<GameSettings>.Instance.EnableAds && !Advertisement.IsReady("video"))
             {
                 MonoSingleton<GameSettings>.Instance.GetGoogleAnalytics().LogEvent(
                 new EventHitBuilder()

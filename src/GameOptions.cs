@@ -56,7 +56,7 @@ public class GameOptions : MonoSingleton<GameOptions>
         // Renderer.material gives this renderer its own material copy.
         backgroundRenderer.material.color = colour;
         sandRenderer.material.color = sandColour;
-        RenderSettings.fogColor = (Color)colour;
+        RenderSettings.fogColor = colour;
     }
 
     // Update is called once per frame

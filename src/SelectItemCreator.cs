@@ -121,7 +121,7 @@ public class SelectItemCreator : MonoBehaviour
         {
             // Every index gets a real button. It is named by its index so ItemSelect can parse it
             // back to a container child.
-            var unlocked = (GameObject)Instantiate(prefab);
+            var unlocked = Instantiate(prefab);
             unlocked.transform.SetParent(gameObject.transform);
             unlocked.name = i.ToString();
             // SetParent keeps the world transform by default, so the layout's scale is reset to 1.
@@ -132,7 +132,7 @@ public class SelectItemCreator : MonoBehaviour
             // unlockable and 23 is locked.
             if (freeVersion && i >= (noOfFreeItems + unlockableCount))
             {
-                locked = (GameObject)Instantiate(freePrefab);
+                locked = Instantiate(freePrefab);
                 locked.transform.SetParent(gameObject.transform);
                 locked.name = i.ToString();
                 locked.transform.localScale = Vector3.one;
@@ -145,7 +145,7 @@ public class SelectItemCreator : MonoBehaviour
 				// claimed.
 				if (unlockablePrefab != null)
                 {
-					var unlockable = (GameObject)Instantiate(unlockablePrefab);
+					var unlockable = Instantiate(unlockablePrefab);
 					unlockable.transform.SetParent(gameObject.transform);
 					unlockable.name = i.ToString();		
 					unlockable.transform.localScale = Vector3.one;
@@ -155,7 +155,7 @@ public class SelectItemCreator : MonoBehaviour
             } 
             else if (freeVersion && i >= noOfFreeItems && i < noOfFreeItems + unlockableCount)
             {
-                locked = (GameObject)Instantiate(unlockablePrefab);
+                locked = Instantiate(unlockablePrefab);
                 locked.transform.SetParent(gameObject.transform);
                 locked.name = i.ToString();
                 locked.transform.localScale = Vector3.one;

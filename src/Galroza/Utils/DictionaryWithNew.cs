@@ -51,7 +51,7 @@ namespace Galroza.Utils
 			{
 				// A key of the wrong type throws InvalidCastException. A missing key gets a new
 				// value just as with the typed indexer.
-				return (object)this[(TKey)key];
+				return this[(TKey)key];
 			}
 			set
 			{
