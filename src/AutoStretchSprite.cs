@@ -22,7 +22,7 @@ public class AutoStretchSprite : MonoBehaviour {
 
 	void Resize(bool keepAspect = false) {
 		var sr = GetComponent<SpriteRenderer>();
-		transform.localScale = new Vector3(1,1,1);
+		transform.localScale = Vector3.one;
 	
 		var width = sr.sprite.bounds.size.x;
 		var height = sr.sprite.bounds.size.y;
@@ -32,7 +32,7 @@ public class AutoStretchSprite : MonoBehaviour {
 		// gives a height of 10 and a width of 17.78.
 		var worldScreenWidth = worldScreenHeight / Screen.height * Screen.width;
 
-		var scale = new Vector3(1, 1, 1);
+		var scale = Vector3.one;
 
 		if (keepAspect){
 			if(worldScreenWidth / width > worldScreenHeight / height) {

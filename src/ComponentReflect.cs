@@ -19,16 +19,16 @@ public class ComponentReflect : MonoBehaviour
 			// fields declared on base classes are not listed.
 			FieldInfo[] fields = t.GetFields(BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public);
 
-            DebugOutput.Log("" + "-------------------------------------" + "");
+            DebugOutput.Log("-------------------------------------");
             // The header names this object, which may differ from the object holding m_component.
-            DebugOutput.Log("" + "Field info for: " + transform.name + "");
+            DebugOutput.Log("Field info for: " + transform.name);
 
 			foreach (var f in fields)
 			{
-                DebugOutput.Log("" + f.Name + " - " + f.FieldType.Name + "");
+                DebugOutput.Log(f.Name + " - " + f.FieldType.Name);
             }
 
-            DebugOutput.Log("" + "-------------------------------------" + "");
+            DebugOutput.Log("-------------------------------------");
         }
     }
 

@@ -7,8 +7,6 @@ public class OpenInitialMenu : MonoBehaviour
 
 	void Start () 
     {
-		// This is read before the increment, so it counts only earlier launches.
-		var launchCount = MonoSingleton<GameSettings>.Instance.GetLaunchCount();
         MonoSingleton<GameSettings>.Instance.IncrementLaunchCount();
 	}
 }
